@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-
+using System;
 public class Scene_110_cave : QuestScene
 {
     [SerializeField] private ActiveZone m_zonePortal111Wellspring;

@@ -1,0 +1,110 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public class Host
+{
+	const float FRAME = 1f / 30f;
+
+	MouseResponder m_hovered;
+
+	public Host(string scene)
+	{
+		App.LoadLevel(scene);
+		PlayerLoop.RunFrame(0);
+	}
+
+	public void Run(string line)
+	{
+		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0 || words[0].StartsWith("#")) return;
+		switch (words[0] + "/" + words.Length) {
+			case "load/2": App.LoadLevel(words[1]); break;
+			case "open/2": App.OpenZoom(words[1]); break;
+			case "hover/2": Hover(Find(words[1])); break;
+			case "click/2": Click(Find(words[1])); break;
+			case "use/3": Use(words[1], words[2]); break;
+			case "wait/2": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); return;
+			case "give/2":
+				Tools.Add(words[1]);
+				InventoryPanel.Reload(true);
+				break;
+			case "set/2": GameState.Set(words[1]); break;
+			case "set/3": Set(words[1], words[2]); break;
+			case "state/1": State(); break;
+			default: Console.WriteLine("? " + line); return;
+		}
+		PlayerLoop.RunFrame(0);
+	}
+
+	void Wait(float seconds)
+	{
+		for (float t = 0; t < seconds - FRAME / 2; t += FRAME) PlayerLoop.RunFrame(FRAME);
+	}
+
+	static void Set(string key, string value)
+	{
+		if (bool.TryParse(value, out bool b)) GameState.Set(key, b);
+		else if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) GameState.Set(key, f);
+		else GameState.Set(key, value);
+	}
+
+	void Use(string toolName, string target)
+	{
+		InventorySlot slot = InventoryPanel.instance.slots.FirstOrDefault(s => s && s.tool.name == toolName);
+		if (slot == null) {
+			Console.WriteLine("? no " + toolName + " in the inventory");
+			return;
+		}
+		if (InventoryPanel.instance.activeTool != slot.tool) Click(slot);
+		Click(Find(target));
+	}
+
+	void Hover(MouseResponder element)
+	{
+		if (m_hovered == element) return;
+		if (m_hovered) m_hovered.gameObject.SendMessage("OnMouseExit");
+		m_hovered = element;
+		if (element) element.gameObject.SendMessage("OnMouseEnter");
+	}
+
+	void Click(MouseResponder element)
+	{
+		Hover(element);
+		if (!element) return;
+		element.gameObject.SendMessage("OnMouseDown");
+		element.gameObject.SendMessage("OnMouseUpAsButton");
+	}
+
+	// The visible element of that name in the open zoom, else the level, else the panels.
+	static MouseResponder Find(string name)
+	{
+		Scene top = Scene.CurrentScene;
+		Scene level = top is ZoomScene zoom ? zoom.parent : null;
+		MouseResponder found = UnityEngine.Object.FindObjectsOfType<MouseResponder>()
+			.Where(r => r.name == name)
+			.OrderBy(r => IsIn(r, top) ? 0 : IsIn(r, level) ? 1 : 2)
+			.FirstOrDefault();
+		if (found == null) Console.WriteLine("? no visible " + name);
+		return found;
+	}
+
+	static bool IsIn(Component c, Scene scene)
+	{
+		if (!scene) return false;
+		Transform t = c.transform;
+		while (t.parent != null) t = t.parent;
+		return t == scene.transform;
+	}
+
+	static void State()
+	{
+		Scene top = Scene.CurrentScene;
+		Console.WriteLine("scene: " + (top ? top.name : "none") + (top is ZoomScene zoom && zoom.parent ? " over " + zoom.parent.name : ""));
+		Console.WriteLine("visible: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<ActiveZone>().Where(z => IsIn(z, top)).Select(z => z.name)));
+		Tool active = InventoryPanel.instance.activeTool;
+		Console.WriteLine("inventory: " + string.Join(" ", InventoryPanel.instance.slots.Select(s => s.tool == active ? "[" + s.tool.name + "]" : s.tool.name)));
+		Console.WriteLine("flags: " + string.Join(" ", GameState.values.Select(kv => kv.Value is bool b && b ? kv.Key : kv.Key + "=" + kv.Value)));
+	}
+}

@@ -1,0 +1,4 @@
+public class ActiveZone : GameElement
+{
+	public Cursor.Type cursor;
+}

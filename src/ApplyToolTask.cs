@@ -1,0 +1,4 @@
+public class ApplyToolTask : Task
+{
+	public string tool;
+}

@@ -1,0 +1,12 @@
+public static class Cursor
+{
+	public enum Type
+	{
+		Hand,
+		HandAnimated,
+		Zoom,
+		MoveUp,
+		MoveDown,
+		MoveLeft
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+// A panel made on first use and kept across scene loads.
+public class GenericPanel<T> : MonoBehaviour where T : GenericPanel<T>
+{
+	static T s_instance;
+
+	public static T instance
+	{
+		get {
+			if (!s_instance) {
+				var go = new GameObject(typeof(T).Name);
+				DontDestroyOnLoad(go);
+				s_instance = go.AddComponent<T>();
+			}
+			return s_instance;
+		}
+	}
+
+	public static void Show()
+	{
+		instance.gameObject.SetActive(true);
+	}
+
+	public static void Hide()
+	{
+		instance.gameObject.SetActive(false);
+	}
+}

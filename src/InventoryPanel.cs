@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// One slot per tool in the inventory; the tool of a clicked slot is the active tool.
+public class InventoryPanel : GenericPanel<InventoryPanel>
+{
+	public List<InventorySlot> slots = new List<InventorySlot>();
+
+	bool m_opened;
+	bool m_locked;
+
+	public Tool activeTool { get; internal set; }
+
+	public bool opened => m_opened;
+
+	public static void Reload(bool arg)
+	{
+		InventoryPanel panel = instance;
+		foreach (InventorySlot slot in panel.slots) Destroy(slot.gameObject);
+		panel.slots.Clear();
+		foreach (Tool tool in Tools.s_tools) {
+			if (tool.state != Tool.State.Owned) continue;
+			var go = new GameObject(tool.name);
+			go.transform.parent = panel.transform;
+			InventorySlot slot = go.AddComponent<InventorySlot>();
+			slot.tool = tool;
+			panel.slots.Add(slot);
+		}
+		if (panel.activeTool != null && panel.activeTool.state != Tool.State.Owned) panel.activeTool = null;
+	}
+
+	public void DropActiveTool(bool arg1, bool arg2)
+	{
+		activeTool = null;
+	}
+
+	public void LockInventory(object arg = null)
+	{
+		m_locked = true;
+	}
+
+	public void UnlockInventory(object arg = null)
+	{
+		m_locked = false;
+	}
+
+	public static void DoOpen()
+	{
+		instance.m_opened = true;
+	}
+
+	// While the inventory is locked it stays open.
+	public static void DoClose()
+	{
+		if (!instance.m_locked) instance.m_opened = false;
+	}
+}

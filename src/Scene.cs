@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Scene : MonoBehaviour
+{
+	// The scene on top: an open zoom, else the level.
+	public static Scene CurrentScene;
+	public static bool isHintOnRobot;
+	public static WrongTipInfo m_wrongTipInfo = new WrongTipInfo();
+
+	[SerializeField]
+	protected ActiveZone m_inputBlocker;
+
+	protected string m_returnLocationID;
+	protected bool readyToPlay;
+	protected Dictionary<string, Task> activeTasks = new Dictionary<string, Task>();
+
+	List<Timer> m_timers = new List<Timer>();
+
+	public virtual void Awake()
+	{
+		CurrentScene = this;
+		m_inputBlocker.Hide();
+	}
+
+	public virtual void Start()
+	{
+	}
+
+	public virtual void OnLeave()
+	{
+	}
+
+	public virtual void ValidateLayers()
+	{
+	}
+
+	public virtual void OnZoomClose(ZoomScene zoom)
+	{
+	}
+
+	public virtual Vector2? GlobalHintCandidate()
+	{
+		return null;
+	}
+
+	void Update()
+	{
+		DoUpdate(Time.deltaTime);
+	}
+
+	public virtual void DoUpdate(float timeDelta)
+	{
+		foreach (Timer timer in m_timers.ToArray()) {
+			timer.left -= timeDelta;
+			if (timer.left <= Timer.EPSILON) {
+				m_timers.Remove(timer);
+				timer.callback(timer);
+			}
+		}
+	}
+
+	protected void AddTimer(float time, Action<Timer> callback)
+	{
+		m_timers.Add(new Timer { left = time, callback = callback });
+	}
+
+	// The assistant's tip window; there is no text table here, so the key is the text.
+	public static void ShowTip(string tip)
+	{
+		Debug.Log("tip: " + tip);
+	}
+
+	protected void ShowTipOnClick(ActiveZone zone, string tip)
+	{
+		zone.onMouseClick += zoneClicked => {
+			if (InventoryPanel.instance.activeTool == null) ShowTip(tip);
+		};
+	}
+
+	protected TriggerTask AddTriggerTask(ActiveZone zone, Action<Task> callback, Cursor.Type? cursor = null)
+	{
+		if (cursor.HasValue) zone.cursor = cursor.Value;
+		return AddTask(new TriggerTask(), zone, () => true, callback);
+	}
+
+	// keepTool leaves the tool in hand for the callback to drop; otherwise it is used up.
+	protected ApplyToolTask AddApplyToolTask(string tool, ActiveZone zone, Action<Task> callback, bool keepTool = false)
+	{
+		var task = new ApplyToolTask { tool = tool };
+		return AddTask(task, zone, () => InventoryPanel.instance.activeTool != null && InventoryPanel.instance.activeTool.name == tool, applied => {
+			if (!applied.complete && !keepTool) {
+				Tools.Get(tool).state = Tool.State.Used;
+				InventoryPanel.instance.DropActiveTool(true, true);
+				InventoryPanel.Reload(true);
+			}
+			callback(applied);
+		});
+	}
+
+	protected Task AddFindToolTask(string tool, GameObject layer, ActiveZone zone, Action<Task> callback)
+	{
+		return AddTask(new Task(), zone, () => true, found => {
+			zone.Hide();
+			if (layer != null) layer.SetActive(false);
+			if (!found.complete) {
+				ToolFoundScreen.Show(Tools.Add(tool), null);
+				InventoryPanel.Reload(true);
+			}
+			callback(found);
+		});
+	}
+
+	protected Task AddFindToolTask(string tool, ActiveZone zone, Action<Task> callback)
+	{
+		return AddFindToolTask(tool, null, zone, callback);
+	}
+
+	// A task done before (its GameState key is set) runs its callback at once with complete true.
+	T AddTask<T>(T task, ActiveZone zone, Func<bool> accepts, Action<Task> callback) where T : Task
+	{
+		task.name = name + "_" + zone.name;
+		task.trigger = zone;
+		activeTasks[zone.name] = task;
+		if (GameState.Has(task.name)) {
+			task.complete = true;
+			callback(task);
+			return task;
+		}
+		zone.onMouseClick += clicked => {
+			if (task.complete || !accepts()) return;
+			GameState.Set(task.name);
+			callback(task);
+			task.complete = true;
+		};
+		return task;
+	}
+}

@@ -1,0 +1,3 @@
+public class TriggerTask : Task
+{
+}

@@ -1,0 +1,3 @@
+public class ZoomSceneTall : ZoomScene
+{
+}
