@@ -11,6 +11,8 @@ public class Host
 
 	public Host(string scene)
 	{
+		// The game's panels, which Unity keeps loaded beside the scenes.
+		IngamePanel.Show();
 		App.LoadLevel(scene);
 		PlayerLoop.RunFrame(0);
 	}
@@ -57,8 +59,10 @@ public class Host
 			Console.WriteLine("? no " + toolName + " in the inventory");
 			return;
 		}
+		MouseResponder element = Find(target);
+		if (!element) return;
 		if (InventoryPanel.instance.activeTool != slot.tool) Click(slot);
-		Click(Find(target));
+		Click(element);
 	}
 
 	void Hover(MouseResponder element)
@@ -93,16 +97,16 @@ public class Host
 	static bool IsIn(Component c, Scene scene)
 	{
 		if (!scene) return false;
-		Transform t = c.transform;
-		while (t.parent != null) t = t.parent;
-		return t == scene.transform;
+		return c.transform.root == scene.transform;
 	}
 
 	static void State()
 	{
 		Scene top = Scene.CurrentScene;
 		Console.WriteLine("scene: " + (top ? top.name : "none") + (top is ZoomScene zoom && zoom.parent ? " over " + zoom.parent.name : ""));
-		Console.WriteLine("visible: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<ActiveZone>().Where(z => IsIn(z, top)).Select(z => z.name)));
+		var shown = UnityEngine.Object.FindObjectsOfType<GameElement>().Where(e => IsIn(e, top)).ToList();
+		Console.WriteLine("visible: " + string.Join(" ", shown.Where(e => e is ActiveZone).Select(e => e.name)));
+		Console.WriteLine("layers: " + string.Join(" ", shown.Where(e => !(e is ActiveZone)).Select(e => e.name)));
 		Tool active = InventoryPanel.instance.activeTool;
 		Console.WriteLine("inventory: " + string.Join(" ", InventoryPanel.instance.slots.Select(s => s.tool == active ? "[" + s.tool.name + "]" : s.tool.name)));
 		Console.WriteLine("flags: " + string.Join(" ", GameState.values.Select(kv => kv.Value is bool b && b ? kv.Key : kv.Key + "=" + kv.Value)));

@@ -7,6 +7,7 @@ public static class AudioSystem
 	static HashSet<string> s_loops = new HashSet<string>();
 	static string s_music;
 	static string s_internoise;
+	static HashSet<string> s_voices = new HashSet<string>();
 
 	public static void PlaySound(string sound, bool loop = false)
 	{
@@ -41,5 +42,16 @@ public static class AudioSystem
 	{
 		if (s_internoise != null) Debug.Log("internoise stopped: " + s_internoise);
 		s_internoise = null;
+	}
+
+	public static void PlayVoice(string voice)
+	{
+		s_voices.Add(voice);
+		Debug.Log("voice: " + voice);
+	}
+
+	public static void StopVoice(string voice)
+	{
+		if (s_voices.Remove(voice)) Debug.Log("voice stopped: " + voice);
 	}
 }

@@ -26,4 +26,11 @@ public class GenericPanel<T> : MonoBehaviour where T : GenericPanel<T>
 	{
 		instance.gameObject.SetActive(false);
 	}
+
+	protected E AddElement<E>(string elementName) where E : Component
+	{
+		var go = new GameObject(elementName);
+		go.transform.parent = transform;
+		return go.AddComponent<E>();
+	}
 }

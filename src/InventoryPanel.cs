@@ -20,9 +20,7 @@ public class InventoryPanel : GenericPanel<InventoryPanel>
 		panel.slots.Clear();
 		foreach (Tool tool in Tools.s_tools) {
 			if (tool.state != Tool.State.Owned) continue;
-			var go = new GameObject(tool.name);
-			go.transform.parent = panel.transform;
-			InventorySlot slot = go.AddComponent<InventorySlot>();
+			InventorySlot slot = panel.AddElement<InventorySlot>(tool.name);
 			slot.tool = tool;
 			panel.slots.Add(slot);
 		}

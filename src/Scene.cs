@@ -12,7 +12,7 @@ public class Scene : MonoBehaviour
 	[SerializeField]
 	protected ActiveZone m_inputBlocker;
 
-	protected string m_returnLocationID;
+	protected internal string m_returnLocationID;
 	protected bool readyToPlay;
 	protected Dictionary<string, Task> activeTasks = new Dictionary<string, Task>();
 
@@ -40,8 +40,21 @@ public class Scene : MonoBehaviour
 	{
 	}
 
+	// A visible mini-quest zone whose flag is set, else the first open task on a visible zone
+	// (an apply task only while its tool is in the inventory).
 	public virtual Vector2? GlobalHintCandidate()
 	{
+		foreach (var quest in GlobalHint.s_miniQuests) {
+			if (quest.Key.scene != name || !GameState.Has(quest.Value)) continue;
+			Transform zone = GameContainer.FindChild(transform, quest.Key.zone, true);
+			if (zone != null && zone.gameObject.activeSelf) return zone.GetComponent<GameElement>().globalPos;
+		}
+		foreach (Task task in activeTasks.Values) {
+			if (task.complete || !task.trigger.visible) continue;
+			Tool tool = task is ApplyToolTask apply ? Tools.Get(apply.tool) : null;
+			if (task is ApplyToolTask && (tool == null || tool.state != Tool.State.Owned)) continue;
+			return task.trigger.globalPos;
+		}
 		return null;
 	}
 
@@ -77,6 +90,12 @@ public class Scene : MonoBehaviour
 		zone.onMouseClick += zoneClicked => {
 			if (InventoryPanel.instance.activeTool == null) ShowTip(tip);
 		};
+	}
+
+	protected void CreateLevelLink(ActiveZone zone, string level, Cursor.Type cursor = Cursor.Type.Hand)
+	{
+		zone.cursor = cursor;
+		zone.onMouseClick += clicked => App.LoadLevel(level);
 	}
 
 	protected TriggerTask AddTriggerTask(ActiveZone zone, Action<Task> callback, Cursor.Type? cursor = null)

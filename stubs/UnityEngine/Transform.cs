@@ -20,6 +20,8 @@ namespace UnityEngine
 			}
 		}
 
+		public Transform root => m_parent == null ? this : m_parent.root;
+
 		public int childCount => m_children.Count;
 
 		public Transform GetChild(int index)

@@ -68,6 +68,27 @@ public class RuleTests
 		Assert.Equal(2, Tools.Get("rule_amulet").piecesFound);
 	}
 
+	[Fact]
+	public void HintGoesToAnOpenMiniQuestElseToTheFirstOpenTaskWhoseToolIsHeld()
+	{
+		App.LoadLevel("36_ogre");
+		PlayerLoop.RunFrame(0);
+		Scene ogre = Scene.CurrentScene;
+		Place(ogre, "m_zoneFireOgre", 5);
+		Place(ogre, "m_zoneFireBucket", 7);
+		Assert.Null(ogre.GlobalHintCandidate());
+		Tools.Add("36_slingshot_apple");
+		Assert.Equal(new Vector2(7, 7), ogre.GlobalHintCandidate());
+		GameState.Set("mq_36_need_to_fire_ogre");
+		Assert.Equal(new Vector2(5, 5), ogre.GlobalHintCandidate());
+		Tools.Remove("36_slingshot_apple");
+	}
+
+	static void Place(Scene scene, string zone, float at)
+	{
+		scene.transform.Find(zone).position = new Vector3(at, at);
+	}
+
 	static string Capture(Action action)
 	{
 		TextWriter console = Console.Out;

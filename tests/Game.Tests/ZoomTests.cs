@@ -10,9 +10,9 @@ public class ZoomTests
 			"click m_zoneUseHammer", "give 34_hammer", "use 34_hammer m_zoneUseHammer", "wait 2", "state",
 			"click m_zoneFindSpike", "state", "click m_zoneFindFructs", "load 36_zoom_barrel", "state");
 		Player.InOrder(output, "tip: 36_barrel_tip", "sound: 36/36_hit_barrel",
-			"visible: m_zoneFindSpike\ninventory: 34_hammer\nflags:", "36_zoom_barrel_crushed",
+			"visible: m_zoneFindSpike\n", "inventory: 34_hammer\nflags:", "36_zoom_barrel_crushed",
 			"found: 36_spike_nail", "visible: m_zoneFindFructs", "found: 36_fruct",
-			"startLoc36_zoom_barrel", "visible: \ninventory: 34_hammer 36_spike_nail 36_fruct\n");
+			"startLoc36_zoom_barrel", "visible: \n", "inventory: 34_hammer 36_spike_nail 36_fruct\n");
 		Assert.Single(Regex.Matches(output, "sound: 36/36_hit_barrel"));
 		Assert.Equal(2, Regex.Matches(output, "found:").Count);
 	}

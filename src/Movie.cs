@@ -1,0 +1,6 @@
+using System;
+
+public class Movie
+{
+	public Action onFinish;
+}

@@ -1,0 +1,4 @@
+public class Profile
+{
+	public ProfileOptions options = new ProfileOptions();
+}

@@ -1,0 +1,5 @@
+public class ProfileOptions
+{
+	public bool showTutorial = true;
+	public bool showHint = true;
+}

@@ -1,0 +1,4 @@
+public static class Profiles
+{
+	public static Profile current = new Profile();
+}
