@@ -8,19 +8,26 @@ public class Host
 	const float FRAME = 1f / 30f;
 
 	MouseResponder m_hovered;
+	string m_firstScene;
 
+	// The first scene loads with the first command that is not an option, as a game starts after
+	// its options screen.
 	public Host(string scene)
 	{
-		// The game's panels, which Unity keeps loaded beside the scenes.
-		IngamePanel.Show();
-		App.LoadLevel(scene);
-		PlayerLoop.RunFrame(0);
+		m_firstScene = scene;
 	}
 
 	public void Run(string line)
 	{
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0 || words[0].StartsWith("#")) return;
+		if (m_firstScene != null && words[0] != "option") {
+			// The game's panels, which Unity keeps loaded beside the scenes.
+			IngamePanel.Show();
+			App.LoadLevel(m_firstScene);
+			m_firstScene = null;
+			PlayerLoop.RunFrame(0);
+		}
 		switch (words[0] + "/" + words.Length) {
 			case "load/2": App.LoadLevel(words[1]); break;
 			case "open/2": App.OpenZoom(words[1]); break;
@@ -35,6 +42,7 @@ public class Host
 			case "set/2": GameState.Set(words[1]); break;
 			case "set/3": Set(words[1], words[2]); break;
 			case "state/1": State(); break;
+			case "option/3": Option(words[1], words[2] == "on"); break;
 			default: Console.WriteLine("? " + line); return;
 		}
 		PlayerLoop.RunFrame(0);
@@ -50,6 +58,14 @@ public class Host
 		if (bool.TryParse(value, out bool b)) GameState.Set(key, b);
 		else if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) GameState.Set(key, f);
 		else GameState.Set(key, value);
+	}
+
+	// The options screen's part.
+	static void Option(string option, bool on)
+	{
+		if (option == "showTutorial") Profiles.current.options.showTutorial = on;
+		else if (option == "showHint") Profiles.current.options.showHint = on;
+		else Console.WriteLine("? no option " + option);
 	}
 
 	void Use(string toolName, string target)
@@ -109,6 +125,7 @@ public class Host
 		Console.WriteLine("layers: " + string.Join(" ", shown.Where(e => !(e is ActiveZone)).Select(e => e.name)));
 		Tool active = InventoryPanel.instance.activeTool;
 		Console.WriteLine("inventory: " + string.Join(" ", InventoryPanel.instance.slots.Select(s => s.tool == active ? "[" + s.tool.name + "]" : s.tool.name)));
+		Console.WriteLine("tutorial: " + (Tutorial.isComplete ? "complete" : "step " + Tutorial.currentStep));
 		Console.WriteLine("flags: " + string.Join(" ", GameState.values.Select(kv => kv.Value is bool b && b ? kv.Key : kv.Key + "=" + kv.Value)));
 	}
 }

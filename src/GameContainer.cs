@@ -2,6 +2,11 @@ using UnityEngine;
 
 public class GameContainer : GameElement
 {
+	public Transform GetChild(string childName, bool recursive)
+	{
+		return FindChild(transform, childName, recursive);
+	}
+
 	internal static Transform FindChild(Transform parent, string childName, bool recursive)
 	{
 		for (int i = 0; i < parent.childCount; i++) {

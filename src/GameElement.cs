@@ -7,6 +7,7 @@ public class GameElement : MouseResponder
 	const float FADE_TIME = 0.5f;
 
 	float m_opacity = 1f;
+	float m_rotation;
 	List<Tween> m_tweens = new List<Tween>();
 
 	class Tween
@@ -52,6 +53,18 @@ public class GameElement : MouseResponder
 			Hide();
 			opacity = 1f;
 		});
+	}
+
+	public void FadeIn(float time, float delay)
+	{
+		Show();
+		Animate(delay, t => { }, () => Animate(time, t => opacity = t));
+	}
+
+	public void Rotate(float angle, float time)
+	{
+		float from = m_rotation;
+		Animate(time, t => m_rotation = from + angle * t);
 	}
 
 	// Runs step(0..1) over the given seconds of game time, then done.

@@ -8,6 +8,11 @@ public class IngamePanel : GenericPanel<IngamePanel>
 
 	public GameElement btnReturn;
 	public GameElement btnHint;
+	public GameElement m_buttonGoals;
+	public GameElement m_goalsWindow;
+	public GameElement m_buttonTransition;
+	public GameElement m_buttonStrategyGuide;
+	public GameContainer m_animationRobotEnable;
 	public float hintCooldown;
 
 	Dictionary<(int, int), bool> m_goals = new Dictionary<(int, int), bool>();
@@ -18,6 +23,20 @@ public class IngamePanel : GenericPanel<IngamePanel>
 		btnReturn.onMouseClick += OnReturn;
 		btnHint = AddElement<GameElement>("btnHint");
 		btnHint.onMouseClick += OnHint;
+		m_goalsWindow = AddElement<GameElement>("m_goalsWindow");
+		m_goalsWindow.onMouseClick += window => ShowGoals(false);
+		m_goalsWindow.Hide();
+		m_buttonGoals = AddElement<GameElement>("m_buttonGoals");
+		m_buttonGoals.onMouseClick += button => ShowGoals(!m_goalsWindow.visible);
+		m_buttonTransition = AddElement<GameElement>("m_buttonTransition");
+		m_buttonStrategyGuide = AddElement<GameElement>("m_buttonStrategyGuide");
+		m_animationRobotEnable = AddElement<GameContainer>("m_animationRobotEnable");
+		var jimmy = new GameObject("jimmy");
+		jimmy.transform.parent = m_animationRobotEnable.transform;
+		// Clicking the robot takes it, or puts it back.
+		jimmy.AddComponent<GameElement>().onMouseClick += robot =>
+			RobotAssistant.SetState(RobotAssistant.state == RobotAssistant.State.Normal ? RobotAssistant.State.Deactive : RobotAssistant.State.Normal);
+		m_animationRobotEnable.Hide();
 	}
 
 	void Update()
@@ -52,6 +71,17 @@ public class IngamePanel : GenericPanel<IngamePanel>
 		if (m_goals.TryGetValue((group, goal), out bool done) && done) return;
 		m_goals[(group, goal)] = true;
 		Debug.Log("goal completed: " + group + "," + goal);
+	}
+
+	public static void ShowGoals(bool show)
+	{
+		instance.m_goalsWindow.visible = show;
+		if (show) Debug.Log("goals window opened");
+	}
+
+	public void ShowRobotAssistant()
+	{
+		m_animationRobotEnable.Show();
 	}
 
 	public static void ShowDynamically()

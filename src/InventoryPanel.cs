@@ -11,20 +11,21 @@ public class InventoryPanel : GenericPanel<InventoryPanel>
 
 	public Tool activeTool { get; internal set; }
 
-	public bool opened => m_opened;
-
+	// A slot stays while its tool is in the inventory; new tools get new slots.
 	public static void Reload(bool arg)
 	{
 		InventoryPanel panel = instance;
-		foreach (InventorySlot slot in panel.slots) Destroy(slot.gameObject);
-		panel.slots.Clear();
+		foreach (InventorySlot slot in panel.slots.FindAll(s => s.tool.state != Tool.State.Owned || !Tools.s_tools.Contains(s.tool))) {
+			panel.slots.Remove(slot);
+			Destroy(slot.gameObject);
+		}
 		foreach (Tool tool in Tools.s_tools) {
-			if (tool.state != Tool.State.Owned) continue;
+			if (tool.state != Tool.State.Owned || panel.slots.Exists(s => s.tool == tool)) continue;
 			InventorySlot slot = panel.AddElement<InventorySlot>(tool.name);
 			slot.tool = tool;
 			panel.slots.Add(slot);
 		}
-		if (panel.activeTool != null && panel.activeTool.state != Tool.State.Owned) panel.activeTool = null;
+		if (panel.activeTool != null && !panel.slots.Exists(s => s.tool == panel.activeTool)) panel.activeTool = null;
 	}
 
 	public void DropActiveTool(bool arg1, bool arg2)
@@ -44,12 +45,15 @@ public class InventoryPanel : GenericPanel<InventoryPanel>
 
 	public static void DoOpen()
 	{
+		if (!instance.m_opened) Debug.Log("inventory opened");
 		instance.m_opened = true;
 	}
 
 	// While the inventory is locked it stays open.
 	public static void DoClose()
 	{
-		if (!instance.m_locked) instance.m_opened = false;
+		if (instance.m_locked || !instance.m_opened) return;
+		instance.m_opened = false;
+		Debug.Log("inventory closed");
 	}
 }

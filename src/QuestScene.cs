@@ -7,11 +7,23 @@ public class QuestScene : Scene
 {
 	Dictionary<ActiveZone, string> m_zoomLinks = new Dictionary<ActiveZone, string>();
 
+	internal List<Task> robotTasks = new List<Task>();
+
 	protected void CreateZoomLink(ActiveZone zone, string zoom)
 	{
 		zone.cursor = Cursor.Type.Zoom;
 		m_zoomLinks[zone] = zoom;
 		zone.onMouseClick += clicked => App.OpenZoom(zoom);
+	}
+
+	protected void OpenZoom(ActiveZone zone)
+	{
+		App.OpenZoom(m_zoomLinks[zone]);
+	}
+
+	protected void CreateHOLink(HOPortal zone, string level)
+	{
+		CreateLevelLink(zone, level);
 	}
 
 	protected void CreateFSZoomLink(ActiveZone zone, string zoom, Cursor.Type cursor)
@@ -37,6 +49,36 @@ public class QuestScene : Scene
 	{
 		var task = new TriggerTask { name = name + "_" + zone.name, trigger = zone };
 		zone.onMouseClick += clicked => callback(task);
+	}
+
+	// A click while the player holds the robot: it flies there, the task runs, it flies back.
+	protected void AddRobotTriggerTask(ActiveZone zone, Action<Task> callback, CompositionSequence flyForward, CompositionSequence flyBack, Action onBackStart, Action onBackEnd)
+	{
+		var task = new TriggerTask();
+		robotTasks.Add(task);
+		if (Restore(task, zone, callback)) return;
+		bool flying = false;
+		zone.onMouseClick += clicked => {
+			if (task.complete || flying || RobotAssistant.state != RobotAssistant.State.Normal) return;
+			flying = true;
+			flyForward.ShowAndPlay();
+			flyForward.onFinish = forward => {
+				flyForward.StopAndHide();
+				Run(task, callback);
+				flyBack.ShowAndPlay();
+				onBackStart();
+				flyBack.onFinish = back => {
+					flyBack.StopAndHide();
+					onBackEnd();
+					RobotAssistant.SetState(RobotAssistant.State.Deactive);
+				};
+			};
+		};
+	}
+
+	protected void ShowPostCard(string card)
+	{
+		Debug.Log("postcard: " + card);
 	}
 
 	// Logs the movie, calls onStart as it starts and the movie's onFinish after its length.

@@ -26,6 +26,7 @@ public class Scene : MonoBehaviour
 
 	public virtual void Start()
 	{
+		InventoryPanel.Reload(true);
 	}
 
 	public virtual void OnLeave()
@@ -136,23 +137,34 @@ public class Scene : MonoBehaviour
 		return AddFindToolTask(tool, null, zone, callback);
 	}
 
-	// A task done before (its GameState key is set) runs its callback at once with complete true.
 	T AddTask<T>(T task, ActiveZone zone, Func<bool> accepts, Action<Task> callback) where T : Task
+	{
+		if (Restore(task, zone, callback)) return task;
+		zone.onMouseClick += clicked => {
+			if (!task.complete && accepts()) Run(task, callback);
+		};
+		return task;
+	}
+
+	// Registers the task; one done before (its GameState key is set) runs its callback at once
+	// with complete true.
+	private protected bool Restore(Task task, ActiveZone zone, Action<Task> callback)
 	{
 		task.name = name + "_" + zone.name;
 		task.trigger = zone;
 		activeTasks[zone.name] = task;
-		if (GameState.Has(task.name)) {
-			task.complete = true;
-			callback(task);
-			return task;
-		}
-		zone.onMouseClick += clicked => {
-			if (task.complete || !accepts()) return;
-			GameState.Set(task.name);
-			callback(task);
-			task.complete = true;
-		};
-		return task;
+		if (!GameState.Has(task.name)) return false;
+		task.complete = true;
+		callback(task);
+		return true;
+	}
+
+	// The key is set before the callback, and the task marked complete after it, so a callback
+	// that reverts its task leaves no key behind.
+	private protected static void Run(Task task, Action<Task> callback)
+	{
+		GameState.Set(task.name);
+		callback(task);
+		task.complete = true;
 	}
 }

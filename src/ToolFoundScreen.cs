@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
-// Shows a found tool; it closes after a second of game time or a click.
+// Shows a found tool; it closes after a second of game time or a click. A tool found meanwhile
+// waits for its turn.
 public class ToolFoundScreen : MouseResponder
 {
 	const float SHOW_TIME = 1f;
@@ -10,6 +12,7 @@ public class ToolFoundScreen : MouseResponder
 
 	static ToolFoundScreen s_instance;
 
+	Queue<(Tool tool, Action<ToolFoundScreen> onClose)> m_waiting = new Queue<(Tool, Action<ToolFoundScreen>)>();
 	Action<ToolFoundScreen> m_onClose;
 	float m_left;
 
@@ -22,17 +25,23 @@ public class ToolFoundScreen : MouseResponder
 			s_instance = go.AddComponent<ToolFoundScreen>();
 			s_instance.onMouseClick += screen => s_instance.Close();
 		}
-		if (s_instance.gameObject.activeSelf) s_instance.Close();
+		s_instance.m_waiting.Enqueue((tool, onClose));
+		if (!s_instance.gameObject.activeSelf) s_instance.ShowNext();
+	}
+
+	void ShowNext()
+	{
+		var (tool, onClose) = m_waiting.Dequeue();
 		Debug.Log("found: " + tool.name);
-		s_instance.m_onClose = onClose;
-		s_instance.m_left = SHOW_TIME;
-		s_instance.gameObject.SetActive(true);
+		m_onClose = onClose;
+		m_left = SHOW_TIME;
+		gameObject.SetActive(true);
 	}
 
 	void Update()
 	{
 		m_left -= Time.deltaTime;
-		if (m_left <= 0) Close();
+		if (m_left <= Timer.EPSILON) Close();
 	}
 
 	void Close()
@@ -40,8 +49,7 @@ public class ToolFoundScreen : MouseResponder
 		gameObject.SetActive(false);
 		InventoryPanel.Reload(true);
 		if (!invLocked) InventoryPanel.DoClose();
-		Action<ToolFoundScreen> onClose = m_onClose;
-		m_onClose = null;
-		if (onClose != null) onClose(this);
+		if (m_onClose != null) m_onClose(this);
+		if (m_waiting.Count > 0) ShowNext();
 	}
 }

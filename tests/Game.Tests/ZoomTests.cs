@@ -8,9 +8,9 @@ public class ZoomTests
 	{
 		string output = Player.Play("36_zoom_barrel",
 			"click m_zoneUseHammer", "give 34_hammer", "use 34_hammer m_zoneUseHammer", "wait 2", "state",
-			"click m_zoneFindSpike", "state", "click m_zoneFindFructs", "load 36_zoom_barrel", "state");
+			"click m_zoneFindSpike", "state", "click m_zoneFindFructs", "wait 1", "load 36_zoom_barrel", "state");
 		Player.InOrder(output, "tip: 36_barrel_tip", "sound: 36/36_hit_barrel",
-			"visible: m_zoneFindSpike\n", "inventory: 34_hammer\nflags:", "36_zoom_barrel_crushed",
+			"visible: m_zoneFindSpike\n", "inventory: 34_hammer\n", "36_zoom_barrel_crushed",
 			"found: 36_spike_nail", "visible: m_zoneFindFructs", "found: 36_fruct",
 			"startLoc36_zoom_barrel", "visible: \n", "inventory: 34_hammer 36_spike_nail 36_fruct\n");
 		Assert.Single(Regex.Matches(output, "sound: 36/36_hit_barrel"));
