@@ -68,16 +68,19 @@ public class Host
 		else Console.WriteLine("? no option " + option);
 	}
 
+	// Takes the tool from the inventory, or the item from the hidden-object panel.
 	void Use(string toolName, string target)
 	{
-		InventorySlot slot = InventoryPanel.instance.slots.FirstOrDefault(s => s && s.tool.name == toolName);
+		MouseResponder slot = InventoryPanel.instance.slots.FirstOrDefault(s => s && s.tool.name == toolName);
+		int item = SymbolHOPanel.instance.items.IndexOf(toolName);
+		if (slot == null && item >= 0) slot = SymbolHOPanel.instance.slots[item];
 		if (slot == null) {
 			Console.WriteLine("? no " + toolName + " in the inventory");
 			return;
 		}
 		MouseResponder element = Find(target);
 		if (!element) return;
-		if (InventoryPanel.instance.activeTool != slot.tool) Click(slot);
+		if (InventoryPanel.instance.activeTool?.name != toolName) Click(slot);
 		Click(element);
 	}
 
@@ -125,6 +128,7 @@ public class Host
 		Console.WriteLine("layers: " + string.Join(" ", shown.Where(e => !(e is ActiveZone)).Select(e => e.name)));
 		Tool active = InventoryPanel.instance.activeTool;
 		Console.WriteLine("inventory: " + string.Join(" ", InventoryPanel.instance.slots.Select(s => s.tool == active ? "[" + s.tool.name + "]" : s.tool.name)));
+		if (top is SymbolHOScene) Console.WriteLine("ho slots: " + string.Join(" ", SymbolHOPanel.instance.items.Select(i => i ?? "-")));
 		Console.WriteLine("tutorial: " + (Tutorial.isComplete ? "complete" : "step " + Tutorial.currentStep));
 		Console.WriteLine("flags: " + string.Join(" ", GameState.values.Select(kv => kv.Value is bool b && b ? kv.Key : kv.Key + "=" + kv.Value)));
 	}

@@ -25,12 +25,13 @@ public class RoomTests
 			"set 01_Zoom_Jim_crystal_applied", "set 01_Zoom_Jim_disk_found", "load 01_princess_room", "click m_zoneJimTask", "wait 1",
 			"click jimmy", "click m_zoneCandlestick", "wait 2", "state",
 			"set 01_zoom_portrait_keys_win", "load 01_princess_room", "wait 1.5", "load 01_princess_room", "click m_zoneSecretDoor",
-			"set 01_ho_lock_opened", "load 01_princess_room", "wait 1", "hover m_zoneDoorBack", "hover m_zoneKing");
+			"set 01_ho_lock_opened", "load 01_princess_room", "wait 1", "hover m_zoneDoorBack", "hover m_zoneKing",
+			"click m_zoneHO", "state");
 		Player.InOrder(output, "movie: 01_dialog_king", "goal added: 1,1", "sound: 01/01_picture_move", "m_zonePortrait",
 			"sound: 01/01_jim_to_panel", "goal completed: 1,2", "tip: 01_got_jim", "robot: Normal", "sound: 01/01_jim_there",
 			"sound: 01/01_jim_back", "robot: Deactive", "m_zonePanel", "01_robot_task_complete",
 			"sound: 01/01_secret_door", "achievement: 1 0", "scene 03_catacomb is not part of this project",
-			"sound: 01/01_open_ho", "sound: 01/01_left_door_open_push", "sound: 01/01_left_door_open_back");
+			"sound: 01/01_open_ho", "sound: 01/01_left_door_open_push", "sound: 01/01_left_door_open_back", "scene: 01_ho");
 		Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "01/01_secret_door"));
 	}
 
