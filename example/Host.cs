@@ -34,7 +34,7 @@ public class Host
 			case "hover/2": Hover(Find(words[1])); break;
 			case "click/2": Click(Find(words[1])); break;
 			case "use/3": Use(words[1], words[2]); break;
-			case "wait/2": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); return;
+			case "wait/2": Wait(Number(words[1])); return;
 			case "give/2":
 				Tools.Add(words[1]);
 				InventoryPanel.Reload(true);
@@ -42,10 +42,33 @@ public class Host
 			case "set/2": GameState.Set(words[1]); break;
 			case "set/3": Set(words[1], words[2]); break;
 			case "state/1": State(); break;
+			case "drag/4": Drag(Find(words[1]), Number(words[2]), Number(words[3])); break;
 			case "option/3": Option(words[1], words[2] == "on"); break;
 			default: Console.WriteLine("? " + line); return;
 		}
 		PlayerLoop.RunFrame(0);
+	}
+
+	static float Number(string word)
+	{
+		return float.Parse(word, CultureInfo.InvariantCulture);
+	}
+
+	// Presses on the element, moves the mouse to the world point over a few frames, releases.
+	void Drag(MouseResponder element, float x, float y)
+	{
+		if (!element) return;
+		Vector2 from = element.transform.position;
+		Input.mousePosition = from;
+		Input.SetMouseButton(0, true);
+		Hover(element);
+		element.gameObject.SendMessage("OnMouseDown");
+		for (int i = 1; i <= 5; i++) {
+			Input.mousePosition = new Vector3(from.x + (x - from.x) * i / 5, from.y + (y - from.y) * i / 5);
+			PlayerLoop.RunFrame(FRAME);
+		}
+		Input.SetMouseButton(0, false);
+		PlayerLoop.RunFrame(FRAME);
 	}
 
 	void Wait(float seconds)

@@ -61,6 +61,12 @@ public class GameElement : MouseResponder
 		Animate(delay, t => { }, () => Animate(time, t => opacity = t));
 	}
 
+	public void MoveTo(Vector2 position, float time)
+	{
+		Vector2 from = globalPos;
+		Animate(time, t => transform.position = new Vector3(from.x + (position.x - from.x) * t, from.y + (position.y - from.y) * t));
+	}
+
 	public void Rotate(float angle, float time)
 	{
 		float from = m_rotation;

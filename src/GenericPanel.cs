@@ -19,11 +19,13 @@ public class GenericPanel<T> : MonoBehaviour where T : GenericPanel<T>
 
 	public static void Show()
 	{
+		if (!instance.gameObject.activeSelf) Debug.Log(typeof(T).Name + " shown");
 		instance.gameObject.SetActive(true);
 	}
 
 	public static void Hide()
 	{
+		if (instance.gameObject.activeSelf) Debug.Log(typeof(T).Name + " hidden");
 		instance.gameObject.SetActive(false);
 	}
 

@@ -79,6 +79,16 @@ public class IngamePanel : GenericPanel<IngamePanel>
 		if (show) Debug.Log("goals window opened");
 	}
 
+	public void ShowGadgets()
+	{
+		btnHint.Show();
+	}
+
+	public void HideGadgets()
+	{
+		btnHint.Hide();
+	}
+
 	public void ShowRobotAssistant()
 	{
 		m_animationRobotEnable.Show();

@@ -8,7 +8,7 @@ public class MouseResponder : MonoBehaviour
 	public Action<MouseResponder> onMouseLeave;
 	public bool ignoreMouse;
 
-	bool reachable => gameObject.activeInHierarchy && !ignoreMouse && App.Allows(this);
+	protected bool reachable => gameObject.activeInHierarchy && !ignoreMouse && App.Allows(this);
 
 	void OnMouseEnter()
 	{

@@ -61,6 +61,7 @@ public class Scene : MonoBehaviour
 
 	void Update()
 	{
+		if (CurrentScene == this) App.TrackFrame();
 		DoUpdate(Time.deltaTime);
 	}
 
