@@ -64,6 +64,7 @@ public class IngamePanel : GenericPanel<IngamePanel>
 	public void AddGoal(int group, int goal, bool showWindow)
 	{
 		if (m_goals.TryAdd((group, goal), false)) Debug.Log("goal added: " + group + "," + goal);
+		if (showWindow) ShowGoals(true);
 	}
 
 	public void CompleteGoal(int group, int goal)

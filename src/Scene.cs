@@ -53,7 +53,7 @@ public class Scene : MonoBehaviour
 		foreach (Task task in activeTasks.Values) {
 			if (task.complete || !task.trigger.visible) continue;
 			Tool tool = task is ApplyToolTask apply ? Tools.Get(apply.tool) : null;
-			if (task is ApplyToolTask && (tool == null || tool.state != Tool.State.Owned)) continue;
+			if (task is ApplyToolTask && tool?.state != Tool.State.Owned) continue;
 			return task.trigger.globalPos;
 		}
 		return null;

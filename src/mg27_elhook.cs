@@ -45,8 +45,8 @@ public class mg27_elhook : GameElement
 	public void GoBeck()
 	{
 		isFlying = true;
-		Vector2 from = globalPos;
 		Debug.Log(name + " flies back to " + m_home);
-		Animate(FLY_TIME, t => transform.position = new Vector3(from.x + (m_home.x - from.x) * t, from.y + (m_home.y - from.y) * t), () => isFlying = false);
+		MoveTo(m_home, FLY_TIME);
+		Animate(FLY_TIME, t => { }, () => isFlying = false);
 	}
 }
