@@ -50,12 +50,10 @@ public static class App
 		SceneManager.LoadScene(zoom, LoadSceneMode.Additive);
 	}
 
-	// While set, clicks reach only this responder (and what the tutorial's step allows); null
-	// lifts it, and the tutorial's hold too.
+	// While set, clicks reach only this responder (and what the tutorial's step allows); null lifts it.
 	public static void SetTargetResponder(MouseResponder responder)
 	{
 		s_targetResponder = responder;
-		if (!responder) s_heldByTutorial = false;
 	}
 
 	internal static void HoldForTutorial(bool hold)

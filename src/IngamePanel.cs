@@ -63,7 +63,8 @@ public class IngamePanel : GenericPanel<IngamePanel>
 
 	public void AddGoal(int group, int goal, bool showWindow)
 	{
-		if (m_goals.TryAdd((group, goal), false)) Debug.Log("goal added: " + group + "," + goal);
+		if (!m_goals.TryAdd((group, goal), false)) return;
+		Debug.Log("goal added: " + group + "," + goal);
 		if (showWindow) ShowGoals(true);
 	}
 

@@ -35,12 +35,17 @@ public class Tutorial
 		if (onStarted != null) onStarted();
 	}
 
-	// Shows step n, if registered, and holds clicks to its elements.
+	// Shows step n, if registered and its scene is there, and holds clicks to its elements; else the
+	// window of the step shown before goes, and nothing is held.
 	public void ActivateStep(int step)
 	{
 		if (isComplete) return;
 		currentStep = step;
-		if (!m_steps.TryGetValue(step, out TutorialStep shown)) return;
+		if (!m_steps.TryGetValue(step, out TutorialStep shown) || !shown.screen) {
+			HideTutorial();
+			m_shown = null;
+			return;
+		}
 		m_shown = shown;
 		shown.visible = true;
 		m_display.Show(shown.number, shown.text, shown.arrowsPos);
@@ -61,6 +66,7 @@ public class Tutorial
 		if (m_shown != null) m_shown.visible = false;
 		m_display.HideWindow();
 		m_display.HideArrows();
+		App.HoldForTutorial(false);
 	}
 
 	public void ShowTutorial()
@@ -68,6 +74,7 @@ public class Tutorial
 		if (m_shown == null) return;
 		m_shown.visible = true;
 		m_display.Show(m_shown.number, m_shown.text, m_shown.arrowsPos);
+		App.HoldForTutorial(true);
 	}
 
 	internal void Finish(TutorialStep step, bool activateNext)

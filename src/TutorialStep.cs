@@ -55,10 +55,10 @@ public class TutorialStep
 		Tutorial.instance.Finish(this, true);
 	}
 
-	// Counts only for the current step, shown in the current scene.
+	// Counts only for the current step, visible in the current scene.
 	void Act(Func<TutorialActionObject, bool> matches)
 	{
-		if (Tutorial.isComplete || Tutorial.currentStep != number || screen != Scene.CurrentScene) return;
+		if (Tutorial.isComplete || Tutorial.currentStep != number || !visible || screen != Scene.CurrentScene) return;
 		TutorialActionObject used = availableObjects.FirstOrDefault(matches);
 		if (used == null) return;
 		used.alredyUsed = true;

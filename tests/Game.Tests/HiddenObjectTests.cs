@@ -3,10 +3,10 @@ using Xunit;
 
 public class HiddenObjectTests
 {
-	// Clicks every sprite of a placeholder list (five each), then drops the item on its zone.
+	// Clicks every sprite of a placeholder list (five, but three keys), then drops the item on its zone.
 	static string[] FindAndUse(string layer, string item, string zone)
 	{
-		return Enumerable.Range(0, 5).Select(i => "click " + layer + "[" + i + "]").Append("use " + item + " " + zone).ToArray();
+		return Enumerable.Range(0, layer == "m_layerKeys" ? 3 : 5).Select(i => "click " + layer + "[" + i + "]").Append("use " + item + " " + zone).ToArray();
 	}
 
 	static string[] Commands(params object[] parts)
@@ -35,7 +35,7 @@ public class HiddenObjectTests
 	public void ItemIsHeldOnlyOnceAllItsSpritesAreFound()
 	{
 		string output = Player.Play("01_ho", "option showTutorial off", "click m_layerKeys[0]", "click m_layerKeys[1]",
-			"click m_layerKeys[3]", "click m_layerKeys[4]", "state", "click m_openbox1", "click m_layerKeys[2]", "state");
+			"state", "click m_openbox1", "click m_layerKeys[2]", "state");
 		Player.InOrder(output, "ho slots: - - - - - - -", "ho slot 1: 01_keys", "ho slots: - 01_keys - - - - -");
 	}
 
@@ -52,22 +52,25 @@ public class HiddenObjectTests
 	public void ReturnKeepsFoundSpritesAndUsedItems()
 	{
 		string output = Player.Play("01_ho", Commands("option showTutorial off", FindAndUse("m_layerNeedles", "01_needle", "m_applyNeedles"),
-			"click m_layerKeys[0]", "click m_layerKeys[1]", "click m_layerKeys[3]", "click m_layerKeys[4]", "click m_zonePortalBack",
+			"click m_layerKeys[0]", "click m_layerKeys[1]", "click m_zonePortalBack",
 			"load 01_ho", "click m_layerKeys[0]", "click m_openbox1", "click m_layerKeys[2]", "state"));
-		Player.InOrder(output, "sound: 01/ho/apply_needles", "keys collected 4", "music: track02", "? no visible m_layerKeys[0]",
-			"ho slot 1: 01_keys", "keys collected 5", "visible: m_applyHead m_applyHandleBox m_applyKeys m_applyKleshni m_zonePortalBack\n",
+		Player.InOrder(output, "sound: 01/ho/apply_needles", "keys collected 2", "music: track02", "? no visible m_layerKeys[0]",
+			"ho slot 1: 01_keys", "keys collected 3", "visible: m_applyHead m_applyHandleBox m_applyKeys m_applyKleshni m_zonePortalBack\n",
 			"ho slots: - 01_keys - - - - -");
-		Assert.DoesNotContain("keys collected 6", output);
+		Assert.DoesNotContain("keys collected 4", output);
 	}
 
 	[Fact]
-	public void NeedleStepWaitsForTheFifthNeedleAndReturnsToTheSavedStep()
+	public void NeedleStepWaitsForTheFifthNeedleAndReturnsToTheSavedStepShownInItsRoom()
 	{
 		string output = Player.Play("01_princess_room", Commands("set 01_ho_lock_opened", "load 01_princess_room", "wait 1", "click m_zoneHO",
-			"click m_layerNeedles[0]", "click m_inputBlocker", "state", FindAndUse("m_layerNeedles", "01_needle", "m_applyNeedles"), "state"));
+			"click m_layerNeedles[0]", "click m_inputBlocker", "state", FindAndUse("m_layerNeedles", "01_needle", "m_applyNeedles"), "state",
+			"click m_layerKeys[0]", "click m_zonePortalBack"));
 		Player.InOrder(output, "!!!! saving tutor state: 0", "tutorial step 101: 01_zone_ho", "tutorial step 102: 01_ho_can_collect",
 			"tutorial window hidden", "tutorial: step 103", "needles collected 5", "tutorial step 103: 01_ho_apply_needles", "using needles",
-			"tutorial step 0: 01_goals", "sound: 01/ho/apply_needles", "ho slots: - - - - - - -", "tutorial: step 0");
+			"tutorial window hidden", "sound: 01/ho/apply_needles", "ho slots: - - - - - - -", "tutorial: step 0", "keys collected 1",
+			"tutorial step 0: 01_goals");
+		Assert.DoesNotMatch("(?s)using needles.*tutorial step 0.*keys collected", output);
 		Assert.DoesNotContain("needles collected 6", output);
 		Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "tutorial step 103"));
 	}

@@ -3,14 +3,26 @@ using Xunit;
 
 // The step rules, run in this process with steps of their own numbers.
 [Collection("in-process")]
-public class TutorialTests
+public class TutorialTests : System.IDisposable
 {
 	Tutorial m_tutorial = Tutorial.instance;
+
+	// The steps stand in a loaded scene, as the game's steps stand in their room.
+	public TutorialTests()
+	{
+		App.LoadLevel("110_zoom_crush");
+		PlayerLoop.RunFrame(0);
+	}
+
+	// A step left shown would hold the clicks of the next tests.
+	public void Dispose()
+	{
+		m_tutorial.HideTutorial();
+	}
 
 	[Fact]
 	public void NoneStepFinishesOnlyOnceEveryNoneObjectIsUsed()
 	{
-		Scene.CurrentScene = null;
 		ActiveZone first = Zone("first"), second = Zone("second");
 		TutorialStep step = Step(510, Use(first, TutorialStep.StepAction.None), Use(second, TutorialStep.StepAction.None));
 		bool nextStarted = false;
@@ -27,7 +39,6 @@ public class TutorialTests
 	[Fact]
 	public void CompleteActivatesTheNextRegisteredStepAndActivateAllRespondersDoesNot()
 	{
-		Scene.CurrentScene = null;
 		ActiveZone zone = Zone("zone");
 		TutorialStep complete = Step(520, Use(zone, TutorialStep.StepAction.Complete));
 		TutorialStep free = Step(521, Use(zone, TutorialStep.StepAction.AcivateAllResponders));
@@ -44,12 +55,11 @@ public class TutorialTests
 	[Fact]
 	public void ActionFromAnotherScreenOrForAStepThatIsNotCurrentIsIgnored()
 	{
-		App.LoadLevel("110_zoom_crush");
-		PlayerLoop.RunFrame(0);
 		ActiveZone zone = Zone("zone");
 		TutorialStep elsewhere = Step(530, Use(zone, TutorialStep.StepAction.Complete));
+		App.OpenZoom("110_zoom_tube");
+		PlayerLoop.RunFrame(0);
 		TutorialStep here = Step(531, Use(zone, TutorialStep.StepAction.Complete));
-		here.screen = Scene.CurrentScene;
 		m_tutorial.ActivateStep(530);
 		elsewhere.OnElementAction(zone);
 		here.OnElementAction(zone);
@@ -60,9 +70,51 @@ public class TutorialTests
 	}
 
 	[Fact]
+	public void StepOfAGoneSceneBecomesCurrentButNeitherShowsNorHoldsAndThePreviousWindowHides()
+	{
+		TutorialStep shown = Step(560, Use(Zone("named"), TutorialStep.StepAction.None));
+		TutorialStep gone = Step(561);
+		int started = 0, clicks = 0;
+		gone.onStart += s => started++;
+		m_tutorial.ActivateStep(560);
+		App.LoadLevel("110_zoom_tube");
+		PlayerLoop.RunFrame(0);
+		m_tutorial.ActivateStep(561);
+		ActiveZone other = Zone("other");
+		other.onMouseClick += zone => clicks++;
+		other.gameObject.SendMessage("OnMouseUpAsButton");
+		Assert.Equal(561, Tutorial.currentStep);
+		Assert.False(shown.visible || gone.visible);
+		Assert.Equal(0, started);
+		Assert.Equal(1, clicks);
+	}
+
+	[Fact]
+	public void HiddenStepIgnoresActionsUntilShownAgain()
+	{
+		ActiveZone zone = Zone("zone");
+		TutorialStep step = Step(570, Use(zone, TutorialStep.StepAction.Complete));
+		m_tutorial.ActivateStep(570);
+		m_tutorial.HideTutorial();
+		step.OnElementAction(zone);
+		Assert.Equal(570, Tutorial.currentStep);
+		m_tutorial.ShowTutorial();
+		step.OnElementAction(zone);
+		Assert.Equal(571, Tutorial.currentStep);
+	}
+
+	[Fact]
+	public void GoalAddedAgainDoesNotOpenTheWindow()
+	{
+		IngamePanel.instance.AddGoal(580, 0, true);
+		IngamePanel.ShowGoals(false);
+		IngamePanel.instance.AddGoal(580, 0, true);
+		Assert.False(IngamePanel.instance.m_goalsWindow.visible);
+	}
+
+	[Fact]
 	public void RevertedStepIsCurrentAgainAndNeedsAllItsObjectsAgain()
 	{
-		Scene.CurrentScene = null;
 		ActiveZone first = Zone("first"), second = Zone("second");
 		TutorialStep step = Step(540, Use(first, TutorialStep.StepAction.None), Use(second, TutorialStep.StepAction.None));
 		m_tutorial.ActivateStep(540);
@@ -77,17 +129,17 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void ClicksAreHeldToTheStepsElementsUntilTheTargetResponderIsCleared()
+	public void ClicksAreHeldToTheStepsElementsUntilItsWindowIsHidden()
 	{
-		Scene.CurrentScene = null;
 		ActiveZone named = Zone("named"), other = Zone("other");
 		int clicks = 0;
 		other.onMouseClick += zone => clicks++;
 		Step(550, Use(named, TutorialStep.StepAction.None));
 		m_tutorial.ActivateStep(550);
+		App.SetTargetResponder(null);
 		other.gameObject.SendMessage("OnMouseUpAsButton");
 		Assert.Equal(0, clicks);
-		App.SetTargetResponder(null);
+		m_tutorial.HideTutorial();
 		other.gameObject.SendMessage("OnMouseUpAsButton");
 		Assert.Equal(1, clicks);
 	}
@@ -104,7 +156,7 @@ public class TutorialTests
 
 	TutorialStep Step(int number, params TutorialStep.TutorialActionObject[] objects)
 	{
-		var step = new TutorialStep { number = number, text = "rule", availableObjects = new System.Collections.Generic.HashSet<TutorialStep.TutorialActionObject>(objects) };
+		var step = new TutorialStep { number = number, text = "rule", screen = Scene.CurrentScene, availableObjects = new System.Collections.Generic.HashSet<TutorialStep.TutorialActionObject>(objects) };
 		m_tutorial.RegisterTutorialStep(step);
 		return step;
 	}

@@ -62,7 +62,8 @@ namespace UnityEngine.SceneManagement
 		}
 
 		// Every serialized field of a component type gets a blank child with that component; a list
-		// or array of them gets five; other serialized lists start empty, as Unity gives them.
+		// or array of them gets five, or the size the scene table gives; other serialized lists start
+		// empty, as Unity gives them.
 		static void Fill(Component owner, List<Component> made)
 		{
 			for (Type t = owner.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType) {
@@ -73,9 +74,10 @@ namespace UnityEngine.SceneManagement
 					if (typeof(Component).IsAssignableFrom(ft)) {
 						f.SetValue(owner, Placeholder(owner, f.Name, ft, made));
 					} else if (element != null && typeof(Component).IsAssignableFrom(element)) {
-						var items = Enumerable.Range(0, 5).Select(i => Placeholder(owner, f.Name + "[" + i + "]", element, made)).ToArray();
-						IList list = ft.IsArray ? Array.CreateInstance(element, 5) : (IList)Activator.CreateInstance(ft);
-						for (int i = 0; i < 5; i++) {
+						if (!SceneTable.listSizes.TryGetValue(t.Name + "." + f.Name, out int count)) count = 5;
+						var items = Enumerable.Range(0, count).Select(i => Placeholder(owner, f.Name + "[" + i + "]", element, made)).ToArray();
+						IList list = ft.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(ft);
+						for (int i = 0; i < count; i++) {
 							if (ft.IsArray) list[i] = items[i]; else list.Add(items[i]);
 						}
 						f.SetValue(owner, list);

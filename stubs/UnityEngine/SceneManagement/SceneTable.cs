@@ -26,6 +26,11 @@ namespace UnityEngine.SceneManagement
 			{ "111_wellspring", "Scene_111_wellspring" },
 		};
 
+		// Lists of placeholders whose scene holds other than five.
+		public static Dictionary<string, int> listSizes = new Dictionary<string, int> {
+			{ "Scene_01_ho.m_layerKeys", 3 },
+		};
+
 		internal static Type ScriptOf(string sceneName)
 		{
 			if (!scripts.TryGetValue(sceneName, out string className)) return null;
