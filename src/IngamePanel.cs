@@ -44,12 +44,12 @@ public class IngamePanel : GenericPanel<IngamePanel>
 		if (hintCooldown > 0) hintCooldown -= Time.deltaTime;
 	}
 
-	// Closes the zoom open over a level, else goes to the scene's return location.
+	// Closes the zoom open over a level, else goes to the scene's return location, if it has one.
 	void OnReturn(MouseResponder button)
 	{
 		Scene scene = Scene.CurrentScene;
 		if (scene is ZoomScene zoom && zoom.parent) zoom.Close();
-		else if (scene) App.LoadLevel(scene.m_returnLocationID);
+		else if (scene && scene.m_returnLocationID != null) App.LoadLevel(scene.m_returnLocationID);
 	}
 
 	void OnHint(MouseResponder button)

@@ -381,8 +381,7 @@ public class Scene_36_ogre : QuestScene
 					m_zoneTipKey.Show();
 					
 					m_zoneZoomBarrel.Show();
-					if (m_fireBucketTask!=null)
-						RevertTask(m_fireBucketTask, FireBucket);
+					AddTimer(0, (t) => RevertTask(m_fireBucketTask, FireBucket));
 					
 				}
 				

@@ -5,6 +5,9 @@ using UnityEngine;
 // A hidden-object scene: each item's sprites are found, then the item is used on its zone.
 public class SymbolHOScene : Scene
 {
+	// The items in the order of their slots.
+	List<(List<Sprite> layers, ActiveZone zone)> m_items = new List<(List<Sprite> layers, ActiveZone zone)>();
+
 	public override void Awake()
 	{
 		base.Awake();
@@ -17,6 +20,7 @@ public class SymbolHOScene : Scene
 	{
 		SymbolHOPanel panel = SymbolHOPanel.instance;
 		int slot = panel.slots.Count;
+		m_items.Add((layers, zone));
 		string used = name + "_" + tool + "_used";
 		// A click on a slot that holds its item takes it in hand.
 		panel.AddSlot().onMouseClick += clicked => {
@@ -50,6 +54,19 @@ public class SymbolHOScene : Scene
 			}
 			onUse(from == slot, from);
 		};
+	}
+
+	// The visible zone of an item held in its slot, else a visible sprite still to be found.
+	public override Vector2? GlobalHintCandidate()
+	{
+		for (int i = 0; i < m_items.Count; i++) {
+			if (SymbolHOPanel.instance.items[i] != null && m_items[i].zone.visible) return m_items[i].zone.globalPos;
+		}
+		foreach (var item in m_items) {
+			Sprite left = item.layers.Find(sprite => sprite != null && sprite.visible);
+			if (left != null) return left.globalPos;
+		}
+		return base.GlobalHintCandidate();
 	}
 
 	static void Hold(int slot, string tool)

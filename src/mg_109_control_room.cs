@@ -327,6 +327,7 @@ public class mg_109_control_room : MinigameScene
                     m_layerCap.MoveTo(new Vector2(m_layerCap.x-600f, m_layerCap.y), 1.0f);
                 });
             }else{
+                m_layerFuze.Show();
                 m_layerCap.Hide();
             }
             readyToPlay = true;

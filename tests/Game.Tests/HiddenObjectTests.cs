@@ -40,6 +40,13 @@ public class HiddenObjectTests
 	}
 
 	[Fact]
+	public void HintPointsAtWhatIsLeftToFindOnceTheBoxIsOpen()
+	{
+		string output = Player.Play("01_ho", "option showTutorial off", "click m_openbox1", "wait 1", "click btnHint");
+		Assert.Contains("hint: 0,0", output);
+	}
+
+	[Fact]
 	public void WrongItemCallsTheZonesHandlerWithFalseAndStays()
 	{
 		string output = Player.Play("01_ho", Commands("option showTutorial off", FindAndUse("m_layerNeedles", "01_needle", "m_applyKeys"), "state"));

@@ -30,6 +30,23 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void BucketShotLeftBeforeTheKeyIsReArmedOnReturn()
+	{
+		string output = Player.Play("36_ogre", "give 36_slingshot_apple", "use 36_slingshot_apple m_zoneFireBucket", "wait 1",
+			"load 36_ogre", "wait 1", "state", "give 36_slingshot_apple", "use 36_slingshot_apple m_zoneFireBucket", "wait 2.2",
+			"click m_zoneFindKey");
+		Player.InOrder(output, "sound: 36/36_slingshot_fire", "startLoc36", "visible: m_zonePortalBack m_zoneZoomBarrel m_zoneFireBucket",
+			"flags: mq_36_need_to_fire_ogre=False 36_ogre_bucket_shot\n", "sound: 36/36_slingshot_fire", "found: 36_key");
+	}
+
+	[Fact]
+	public void ReturnWithNoReturnLocationStaysInTheScene()
+	{
+		string output = Player.Play("110_zoom_crush", "click btnReturn", "state");
+		Assert.Contains("scene: 110_zoom_crush", output);
+	}
+
+	[Fact]
 	public void ReturnClosesTheZoomIntoTheLevelThenLeavesTheLevel()
 	{
 		string output = Player.Play("36_ogre",

@@ -15,6 +15,15 @@ public class MinigameTests
 			"sound: 109/mg/10_detail_home", "m_elhooks[1] flies back", "scene 109_elevator is not part of this project",
 			"109_lift_pult_fuze_enabled 109_control_room_complete");
 	}
+
+	[Fact]
+	public void FittedFuseIsThereOnReturn()
+	{
+		string output = Player.Play("109_control_room", "give 106_fuse", "use 106_fuse m_zoneUseFuze", "wait 2", "load 109_control_room", "state");
+		string layers = output.Substring(output.LastIndexOf("layers:")).Split('\n')[0];
+		Assert.Contains("m_layerFuze", layers);
+		Assert.DoesNotContain("m_layerCap", layers);
+	}
 }
 
 // The field, the lamps and the actions, run in this process on the minigame's own scene.
