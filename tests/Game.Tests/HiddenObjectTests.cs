@@ -1,12 +1,14 @@
+using System.Collections.Generic;
 using System.Linq;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class HiddenObjectTests
 {
-	// Clicks every sprite of a placeholder list (five, but three keys), then drops the item on its zone.
+	// Clicks every sprite of a placeholder list (as many as the stand-in builds), then drops the item on its zone.
 	static string[] FindAndUse(string layer, string item, string zone)
 	{
-		return Enumerable.Range(0, layer == "m_layerKeys" ? 3 : 5).Select(i => "click " + layer + "[" + i + "]").Append("use " + item + " " + zone).ToArray();
+		return Enumerable.Range(0, SceneTable.listSizes.GetValueOrDefault("Scene_01_ho." + layer, 5)).Select(i => "click " + layer + "[" + i + "]").Append("use " + item + " " + zone).ToArray();
 	}
 
 	static string[] Commands(params object[] parts)

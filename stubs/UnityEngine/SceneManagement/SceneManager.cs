@@ -74,7 +74,7 @@ namespace UnityEngine.SceneManagement
 					if (typeof(Component).IsAssignableFrom(ft)) {
 						f.SetValue(owner, Placeholder(owner, f.Name, ft, made));
 					} else if (element != null && typeof(Component).IsAssignableFrom(element)) {
-						if (!SceneTable.listSizes.TryGetValue(t.Name + "." + f.Name, out int count)) count = 5;
+						int count = SceneTable.listSizes.GetValueOrDefault(t.Name + "." + f.Name, 5);
 						var items = Enumerable.Range(0, count).Select(i => Placeholder(owner, f.Name + "[" + i + "]", element, made)).ToArray();
 						IList list = ft.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(ft);
 						for (int i = 0; i < count; i++) {
