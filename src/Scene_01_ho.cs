@@ -219,7 +219,7 @@ public class Scene_01_ho : SymbolHOScene
 	{
 		if (rightUse)
 		{
-			if (!Tutorial.isComplete && Tutorial.currentStep==103)
+			if (!Tutorial.isComplete && Tutorial.currentStep==103 && tutorial != null)
 			{
 				Debug.Log("using needles");
 				step103.OnElementAction("complete_103");
@@ -253,7 +253,7 @@ public class Scene_01_ho : SymbolHOScene
 	{
 		if (rightUse)
 		{
-			if (!Tutorial.isComplete && Tutorial.currentStep == 104)
+			if (!Tutorial.isComplete && Tutorial.currentStep == 104 && tutorial != null)
 			{
 				// Completes step 104, then goes back to the saved step, the same as UseNeedles
 				// does for step 103.

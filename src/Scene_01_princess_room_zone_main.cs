@@ -681,6 +681,7 @@ public class Scene_01_princess_room_zone_main : QuestScene
                 tutorial.RevertStep(15);
                 tutorial.RevertStep(14);
                 tutorial.RevertStep(13);
+                GameState.Remove("01_action_added");
             }
         }
         
@@ -795,9 +796,9 @@ public class Scene_01_princess_room_zone_main : QuestScene
             m_layerGoldenKey.Hide();
 
         
-        // AddTutorial is called on every rebuild and builds all the steps again. It returns early
-        // when the tutorial is complete or the step lies between 18 and 100.
-        AddTutorial();
+        // AddTutorial builds the steps once; a later rebuild only starts the tutorial again. It
+        // returns early when the tutorial is complete or the step lies between 18 and 100.
+        if (tutorial == null) AddTutorial(); else tutorial.Start(this, true);
         // The delay lets the registered steps settle before step 7 is activated. Step 7 needs all
         // four move flags.
         AddTimer(0.5f, (t)=>

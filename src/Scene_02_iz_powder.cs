@@ -91,7 +91,7 @@ public class Scene_02_iz_powder : ZoomSceneTool
 						Tutorial.currentStep = oldstep;
 						if (tutorial != null)
 						{ 
-							Tutorial.currentStep = oldstep;
+							tutorial.RevertStep(oldstep);
 						}
 						
 						Debug.Log ("action, step = " + Tutorial.currentStep);
@@ -132,8 +132,7 @@ public class Scene_02_iz_powder : ZoomSceneTool
 					Tutorial.currentStep = oldstep;
 					if (tutorial != null)
 					{ 
-						// The restore path also rolls the tutorial back to the saved step. The
-						// animated path only sets currentStep.
+						// The restore path also rolls the tutorial back to the saved step.
 						tutorial.RevertStep(oldstep);
 					}
 					

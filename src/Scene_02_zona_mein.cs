@@ -91,9 +91,8 @@ public class Scene_02_zona_mein : QuestScene
       m_zoneLightOn.Hide();
       m_LampOff3.StopAndHide();
       m_LampOn2.ShowAndPlay();
-      // The handler is added on every hover, so the zone is re-shown once the lamp animation ends,
-      // and repeated hovers stack extra handlers.
-      m_LampOn2.onFinish += (fin) =>
+      // The handler is set on every hover, so the zone is re-shown once the lamp animation ends.
+      m_LampOn2.onFinish = (fin) =>
       {
         m_zoneLightOn.Show();
       };
@@ -215,9 +214,8 @@ public class Scene_02_zona_mein : QuestScene
 		}
 
 		// Step 9 starts only when all four back-flags are set and the player has not yet left the
-		// room. ValidateLayers runs again after every zoom close, and each run would build and
-		// register the step anew.
-		if (GameState.Has("tutor_back_flag_1") && GameState.Has("tutor_back_flag_2") && GameState.Has("tutor_back_flag_3") && GameState.Has("tutor_back_flag_4") && !GameState.Has("02_leaved"))
+		// room. ValidateLayers runs again after every zoom close, so the step is built only once.
+		if (GameState.Has("tutor_back_flag_1") && GameState.Has("tutor_back_flag_2") && GameState.Has("tutor_back_flag_3") && GameState.Has("tutor_back_flag_4") && !GameState.Has("02_leaved") && step9 == null)
 		{
 			AddTutorial();
 		}

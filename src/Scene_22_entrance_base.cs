@@ -143,9 +143,9 @@ public override void Awake()
                     {
                         m_anim_BLPodezdBezPara12.Play(); //проигрывается анимация колеса без пара вперед
                         AudioSystem.PlaySound("22/22_move_wheel", false);
-                        // Handlers on the wheel animations use +=, so each forward press adds one
-                        // more. Earlier handlers run again when the animation ends.
-                        m_anim_BLPodezdBezPara12.onFinish += endanim => //когда проиграла анимация колеса вперед
+                        // Handlers on the wheel animations are set with "=" as well, for the same
+                        // reason.
+                        m_anim_BLPodezdBezPara12.onFinish = endanim => //когда проиграла анимация колеса вперед
                         {   
                             m_zoneLever.Show(); // проявляем зону рычага
                             m_anim_BLPodezdBezPara12.StopAndHide();
@@ -169,7 +169,7 @@ public override void Awake()
                          m_anim_BLEdetNazadBezPara13.Play(); //проигрывается анимация колеса без пара назад
                          AudioSystem.PlaySound("22/22_move_wheel", false);
                          Debug.Log("Анимация назад играется");
-                         m_anim_BLEdetNazadBezPara13.onFinish += endanim => //когда проиграла анимация колеса назад
+                         m_anim_BLEdetNazadBezPara13.onFinish = endanim => //когда проиграла анимация колеса назад
                          {
                            m_anim_BLEdetNazadBezPara13.StopAndHide();// анимация колеса назад
                            m_anim_BLEdetNazadBezPara13.Rewind();// перематываем анимацию в начальное состояние
@@ -192,6 +192,9 @@ public override void Awake()
         AddTrigger(m_zoneLeverParBezDosok, task =>
         {
            
+            // Recheck runs first, with the pre-press direction, so the branch below hides the
+            // lever zone for the move and a second press cannot land mid-move.
+            ValidateLayers();  
             // движение колеса с паром но без доски
             if (m_pointer) // якорь движения
             {
@@ -205,7 +208,7 @@ public override void Awake()
                         m_anim_BLPodezd11.Play(); //проигрывается анимация колеса с паром вперед
                         AudioSystem.PlaySound("22/22_move_wheel", false);
                         Debug.Log("без доски c паром вперед" );
-                        m_anim_BLPodezd11.onFinish += endanimation => //когда проиграла анимация колеса вперед
+                        m_anim_BLPodezd11.onFinish = endanimation => //когда проиграла анимация колеса вперед
                         {
                             Debug.Log("без доски c паром вперед конец");
                             m_anim_BLPodezd11.StopAndHide();
@@ -231,7 +234,7 @@ public override void Awake()
                          m_anim_BLEdetNazad9.ShowAndPlay(); //проигрывается анимация колеса с паром назад
                          AudioSystem.PlaySound("22/22_move_wheel", false);
                          Debug.Log("без доски c паром назад");
-                         m_anim_BLEdetNazad9.onFinish += endanim => //когда проиграла анимация колеса назад
+                         m_anim_BLEdetNazad9.onFinish = endanim => //когда проиграла анимация колеса назад
                          {
                            m_anim_BLEdetNazad9.StopAndHide();// анимация колеса назад
                            m_anim_BLEdetNazad9.Rewind();// перематываем анимацию в начальное состояние
@@ -246,9 +249,6 @@ public override void Awake()
                 }
                 
             }
-            // Recheck runs before the flip, so ValidateLayers still sees the pre-press direction.
-            // Its m_pointer checks therefore show the state for the direction just used.
-            ValidateLayers();  
            m_pointer = !m_pointer;
          });//активируем 
          
@@ -268,7 +268,7 @@ public override void Awake()
                     {
                         m_anim_SLPodezdBezPara14.Play();
                         AudioSystem.PlaySound("22/22_move_wheel", false);
-                        m_anim_SLPodezdBezPara14.onFinish += endanim => //когда проиграла анимация колеса вперед
+                        m_anim_SLPodezdBezPara14.onFinish = endanim => //когда проиграла анимация колеса вперед
                         {
                            
                             
@@ -292,7 +292,7 @@ public override void Awake()
                          
                          m_anim_SLEdetNazadBezPara15.Play(); //проигрывается анимация колеса с доской без пара назад
                          AudioSystem.PlaySound("22/22_move_wheel", false);
-                         m_anim_SLEdetNazadBezPara15.onFinish += endanim => //когда проиграла анимация колеса назад
+                         m_anim_SLEdetNazadBezPara15.onFinish = endanim => //когда проиграла анимация колеса назад
                          {
                            m_anim_SLEdetNazadBezPara15.StopAndHide();// анимация колеса назад
                            m_anim_SLEdetNazadBezPara15.Rewind();// перематываем анимацию в начальное состояние

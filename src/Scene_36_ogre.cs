@@ -121,6 +121,7 @@ public class Scene_36_ogre : QuestScene
 
 	private ApplyToolTask m_fireBucketTask;
 	private ApplyToolTask m_fireOgreTask;
+	private bool m_releaseStarted;
 	
 	private List<string> randomMusic = new List<string>(){
 		"track02",
@@ -236,7 +237,7 @@ public class Scene_36_ogre : QuestScene
 			ShowTip("36_ogre_tip");
 			Debug.Log("richit");
 
-			m_richit3.onFinish += (fin) => {
+			m_richit3.onFinish = (fin) => {
 				m_richit3.StopAndHide();
 
 				m_IDLE2.ShowAndPlay();
@@ -318,7 +319,7 @@ public class Scene_36_ogre : QuestScene
 				
 				// After the shot the ogre turns back three seconds later; if the key was not
 				// picked up meanwhile, the bucket shot is re-armed so the player can try again.
-				m_animSlingshotBucket.onFinish += (finish) => {
+				m_animSlingshotBucket.onFinish = (finish) => {
 					AddTimer(3f, (t) => {
 						m_IDLEVedro5.StopAndHide();
 						
@@ -552,9 +553,10 @@ public class Scene_36_ogre : QuestScene
 		if (GameState.Has("mg_22_sun_started")) m_plita1.Hide();
 
 		// The sun minigame is solved but the character is not yet free: plays the cage-dissolve
-		// animation and the release dialog once, then sets GS_PHARION_FREE so this branch does not
-		// repeat.
-		if (GameState.Has("mg_22_sun_unlocked") && !GameState.Has(GS_PHARION_FREE)){
+		// animation and the release dialog once (a rebuild on a zoom close meanwhile does not start
+		// them again), then sets GS_PHARION_FREE so this branch does not repeat.
+		if (GameState.Has("mg_22_sun_unlocked") && !GameState.Has(GS_PHARION_FREE) && !m_releaseStarted){
+			m_releaseStarted = true;
 			
 			AddTimer(1.0f, (timer) => {
 				m_GlowRewetka4.StopAndHide();

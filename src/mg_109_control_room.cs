@@ -267,9 +267,9 @@ public class mg_109_control_room : MinigameScene
            {
                 mg27_elhook.slectedHook = null;
                 mg.selected = false; 
-                // Only x > 0 is checked here, so a hook in column 0 is not redeployed when its
-                // second tap clears the selection.
-                if (mg.posOnMap.x > 0){
+                // A hook on the field, column 0 included, is deployed again when its second tap
+                // clears the selection.
+                if (mg.posOnMap.x >= 0){
                     if (m_field.IsInBounds(mg.posOnMap))
                     {
                         m_field[mg.posOnMap] = 2;

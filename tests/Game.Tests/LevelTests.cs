@@ -21,12 +21,14 @@ public class LevelTests
 	[Fact]
 	public void MissedKeyReArmsTheBucketShot()
 	{
-		string output = Player.Play("36_ogre",
+		string output = Player.Play("36_ogre", "give 35_slingshot",
 			"give 36_slingshot_apple", "use 36_slingshot_apple m_zoneFireBucket", "wait 3.9", "state", "wait 0.2", "state",
-			"give 36_slingshot_apple", "use 36_slingshot_apple m_zoneFireBucket", "state");
+			"give 36_slingshot_apple", "use 36_slingshot_apple m_zoneFireBucket", "state", "wait 4");
 		Player.InOrder(output, "sound: 36/36_slingshot_fire", "visible: m_zonePortalBack m_zoneZoomBarrel m_zoneFindKey",
 			"visible: m_zonePortalBack m_zoneZoomBarrel m_zoneFireBucket m_zoneFireOgre m_zoneUsedRopeLadder m_zoneTipOgre m_zoneTipKey",
 			"flags: mq_36_need_to_fire_ogre=False 36_ogre_bucket_shot\n", "sound: 36/36_slingshot_fire", "36_ogre_m_zoneFireBucket");
+		// Each shot re-arms once.
+		Assert.Equal(2, Regex.Matches(output, "adding slingshot back").Count);
 	}
 
 	[Fact]
@@ -90,6 +92,15 @@ public class LevelTests
 			"111_push_ryba_move_stone", "111_push_R_move_stone", "111_push_F_move_stone", "visible: m_zonePortalBack m_zoneApplyAmulet\n",
 			"movie: 111_final_cutscene_CE\nsound: 111/111_cutscene_final_ce_sound\nvoice: 111/111_cutscene_final_ce_voice",
 			"movie ended: 111_final_cutscene_CE", "scene credits is not part of this project", "startLoc110");
+	}
+
+	[Fact]
+	public void SteamLeverZoneIsHiddenWhileTheWheelMoves()
+	{
+		string output = Player.Play("22_entrance_base", "set 22_zoom_lock_batten_apply", "set 21_zoom_tube_lamb_bolt_apply",
+			"load 22_entrance_base", "click m_zoneLeverParBezDosok", "state", "wait 3", "state");
+		Player.InOrder(output, "без доски c паром старт", "visible: m_zoneApplyBinocular m_zonePortalBack m_zoomLock\n",
+			"без доски c паром айдл", "visible: m_zoneApplyBinocular m_zoneLeverParBezDosok m_zonePortalBack m_zoomLock\n");
 	}
 
 	[Fact]

@@ -92,6 +92,17 @@ public class MinigameRuleTests
 	}
 
 	[Fact]
+	public void HookInColumnZeroTappedTwiceIsDeployedAgain()
+	{
+		var (scene, hooks, lamps) = Play();
+		scene.DropHook(hooks[0], scene.m_field.GetNearestPos(new Point(0, 1)));
+		scene.OnHookTap(hooks[0]);
+		Assert.False(hooks[0].deployed);
+		scene.OnHookTap(hooks[0]);
+		Assert.True(hooks[0].deployed);
+	}
+
+	[Fact]
 	public void SequenceAndRepeatRunTheirPartsInOrderForTheirTime()
 	{
 		var calls = new List<string>();

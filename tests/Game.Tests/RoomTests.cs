@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class RoomTests
@@ -64,6 +65,24 @@ public class RoomTests
 	}
 
 	[Fact]
+	public void ReturnStepIsBuiltOnceWhenAZoomCloses()
+	{
+		string output = Player.Play("02_fireplace", "click m_zoneClickCutscene", "wait 5.2", "set tutor_back_flag_1", "set tutor_back_flag_2",
+			"set tutor_back_flag_3", "set tutor_back_flag_4", "load 02_fireplace", "open 02_iz_powder", "click btnReturn", "state");
+		Player.InOrder(output, "tutorial step 9: 02_return", "zoom closed: 02_iz_powder", "tutorial: step 10");
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "tutorial step 9"));
+	}
+
+	[Fact]
+	public void RobotStepsRevertedOnReturnCanBeTakenAgain()
+	{
+		string output = Player.Play("01_princess_room", "set 01_Zoom_Jim_crystal_applied", "set 01_Zoom_Jim_disk_found",
+			"load 01_princess_room", "click btnSkipTutorial", "click m_zoneJimTask", "wait 2", "click jimmy", "load 01_princess_room",
+			"click jimmy", "state");
+		Player.InOrder(output, "tutorial step 14: 01_jim_up", "tutorial step 13: 01_take_jim", "step 13 finish!!!", "tutorial: step 14");
+	}
+
+	[Fact]
 	public void PuffBoxTutorialLeadsToTheCoverThenTheBrush()
 	{
 		string output = Player.Play("02_fireplace", "give 02_brush", "open 02_iz_powder", "click m_zoneOpenCover", "wait 1", "state",
@@ -71,5 +90,23 @@ public class RoomTests
 		Player.InOrder(output, "tutorial step 202: 02_open_puff_box", "sound: 02/02_iz_pudrennica_open", "tutorial step 203: 02_apply_brush",
 			"visible: m_zoneApplyBrush\nlayers: m_animCoverOpen", "sound: 02/02_iz_pudrennica_brush", "found: 01_brush_powder",
 			"scene: 02_iz_powder over 02_fireplace", "zoom closed: 02_iz_powder", "inventory: 01_brush_powder");
+	}
+}
+
+// The room's tutorial, built in this process as the room builds it.
+[Collection("in-process")]
+public class RoomRuleTests
+{
+	[Fact]
+	public void ClosingAZoomAddsNoTutorialHandlersToThePanel()
+	{
+		Tutorial.currentStep = 7;
+		App.LoadLevel("01_princess_room");
+		PlayerLoop.RunFrame(0);
+		int handlers = IngamePanel.instance.btnHint.onMouseClick.GetInvocationList().Length;
+		App.OpenZoom("01_zoom_powder");
+		PlayerLoop.RunFrame(0);
+		((ZoomScene)Scene.CurrentScene).Close();
+		Assert.Equal(handlers, IngamePanel.instance.btnHint.onMouseClick.GetInvocationList().Length);
 	}
 }
