@@ -37,8 +37,8 @@ public class Scene_110_cave : QuestScene
 
 
     public const string GS_EMPTY_VAGON_ON_RAIL = "110_empty_vagon_on_rail";
-    public const string GS_FULL_VAGON_ON_RAIN = "110_full_vagon_on_rail";
-    public const string GS_VAGON_NOT_ON_RAIN = "110_vagon_not_on_rail";
+    public const string GS_FULL_VAGON_ON_RAIL = "110_full_vagon_on_rail";
+    public const string GS_VAGON_NOT_ON_RAIL = "110_vagon_not_on_rail";
     public const string GS_VAGON_FIRST_PLAYED = "110_vagon_first_played";
 
     /// <summary>
