@@ -462,8 +462,8 @@ public class Scene_01_ho : SymbolHOScene
 		base.OnLeave();
 		// The saved counts let the tutorial's "all collected" checks survive leaving and
 		// re-entering the room.
-		GameState.Set("01_ho_keys_collected", (float)keysCollected);
-		GameState.Set("01_ho_needles_collected", (float)needlesCollected);
+		GameState.Set("01_ho_keys_collected", keysCollected);
+		GameState.Set("01_ho_needles_collected", needlesCollected);
 	}
 
 	void AddTutorial()
@@ -475,8 +475,6 @@ public class Scene_01_ho : SymbolHOScene
 			return;
 		
 		tutorial = Tutorial.instance;
-
-		TutorialStep step102 = null;
 
 		#region elements declaration
 		var inv_prev = m_applyKeys.globalPos;

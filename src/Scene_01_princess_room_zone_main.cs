@@ -826,7 +826,6 @@ public class Scene_01_princess_room_zone_main : QuestScene
             return;
 
         tutorial = Tutorial.instance;
-        var screen = this;
 
         step0 = new TutorialStep()
         {
@@ -924,8 +923,7 @@ public class Scene_01_princess_room_zone_main : QuestScene
         {
             InventoryPanel.DoOpen();
             tutorial.availablesResponders.Add(amulet);
-            Vector2 vec = new Vector2(amulet.transform.position.x, 110);
-            step1.arrowsPos.Add(vec);
+            step1.arrowsPos.Add(new Vector2(amulet.transform.position.x, 110));
         }
 
         var step2 = new TutorialStep()
@@ -1254,7 +1252,7 @@ public class Scene_01_princess_room_zone_main : QuestScene
             tutorial.RegisterTutorialStep(step16);
         }
         tutorial.RegisterTutorialStep(step301);
-        tutorial.Start(screen, true, () =>
+        tutorial.Start(this, true, () =>
             {
                 IngamePanel.ShowDynamically();
 

@@ -203,8 +203,7 @@ public class Scene_01_zoom_powder : ZoomSceneRound
 			if (responder != null)
 			{
 				Debug.Log("responder not null");
-				Vector2 tmp = new Vector2(responder.transform.position.x, 110);
-				step5.arrowsPos.Add(tmp);
+				step5.arrowsPos.Add(new Vector2(responder.transform.position.x, 110));
 			}
 		};
 
@@ -269,8 +268,7 @@ public class Scene_01_zoom_powder : ZoomSceneRound
 			if (responder != null)
 			{
 				Debug.Log("responder not null");
-				Vector2 tmp = new Vector2(responder.transform.position.x, 110);
-				step5.arrowsPos.Add(tmp);
+				step5.arrowsPos.Add(new Vector2(responder.transform.position.x, 110));
 			}
 		}
 

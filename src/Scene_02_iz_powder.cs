@@ -212,8 +212,7 @@ public class Scene_02_iz_powder : ZoomSceneTool
 			if (brush != null)
 			{
 				Debug.Log ("adding responder to tutorial");
-				Vector2 newVec2 = new Vector2(brush.transform.position.x, 110);
-				step203.arrowsPos.Add(newVec2);
+				step203.arrowsPos.Add(new Vector2(brush.transform.position.x, 110));
 				tutorial.availablesResponders.Add(brush);
 				
 				tutorial.m_display.ResetArrows();

@@ -54,8 +54,7 @@ public class mg_109_control_room : MinigameScene
         {
             get
             {
-                Point tmpCoord = new Point(widthPos, heightPos);
-                if (this.IsInBounds(tmpCoord))
+                if (this.IsInBounds(new Point(widthPos, heightPos)))
                 {
                     return this.map[heightPos, widthPos];
                 }
@@ -63,8 +62,7 @@ public class mg_109_control_room : MinigameScene
             }
             set
             {
-                Point tmpCoord = new Point(widthPos, heightPos);
-                if (this.IsInBounds(tmpCoord))
+                if (this.IsInBounds(new Point(widthPos, heightPos)))
                 {
                     this.m_map[heightPos, widthPos] = value;
                 }
