@@ -477,10 +477,10 @@ public class Scene_01_ho : SymbolHOScene
 		tutorial = Tutorial.instance;
 
 		#region elements declaration
-		var inv_prev = m_applyKeys.globalPos;
+		var keys_applyButton_prev = m_applyKeys.globalPos;
 		// Arrow targets come from the symbol panel slots. Slot 1 is paired with the keys zone and
 		// slot 0 with the needles zone, so these indices must match the item slots.
-		var inv_me = GenericPanel<SymbolHOPanel>.instance.slots[1].globalPos;
+		var keys_me = GenericPanel<SymbolHOPanel>.instance.slots[1].globalPos;
 
 
 		var needles_applyButton_prev = m_applyNeedles.globalPos;
@@ -573,8 +573,8 @@ public class Scene_01_ho : SymbolHOScene
 			screen = this,
 			arrowsPos = new List<Vector2>
 			{
-				inv_prev,
-				inv_me
+				keys_applyButton_prev,
+				keys_me
 			},
 			availableObjects = new HashSet<TutorialStep.TutorialActionObject>()
 			{
